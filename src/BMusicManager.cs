@@ -10,6 +10,7 @@ public class BMusicManager : MonoBehaviour
     {
         DontDestroyOnLoad(gameObject);
         _audioSource = GetComponent<AudioSource>();
+        PlayMusic();
     }
     
     public void PlayMusic(){
@@ -25,7 +26,8 @@ public class BMusicManager : MonoBehaviour
             currentIndex=0;
          }
          // Reschedules itself one second after the clip ends, so tracks chain without a loop flag;
-         // each call adds one more pending repeat.
+         // a repeat still pending is cancelled first, so only one chain runs.
+         CancelInvoke("PlayMusic");
          Invoke("PlayMusic", _audioSource.clip.length+1f);
     }
 

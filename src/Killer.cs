@@ -5,9 +5,6 @@ public class Killer : MonoBehaviour
 {
     [Header("Events")]
     public UnityEvent OnActivated;
-    /// <summary>
-    /// Not read by Kill, which always checks for the literal Player tag.
-    /// </summary>
     public string tagname = "Player";
     // Start is called before the first frame update
     void Start()
@@ -31,7 +28,7 @@ public class Killer : MonoBehaviour
     public void Kill(GameObject other) {
         string objTag = other.transform.tag;
 
-        if (objTag == "Player") {
+        if (objTag == tagname) {
             other.GetComponent<PlayerController>().Death();
         }
         OnActivated.Invoke();

@@ -49,6 +49,21 @@ public class NpcController : MonoBehaviour
         ChangeCurrentStatus(startingStatus);
     }
 
+    /// <summary>
+    /// Subscriptions are to static events, as in GuiManager, so they are removed in OnDisable.
+    /// </summary>
+    private void OnEnable()
+    {
+        GameManager.OnLevelCompleteEvent += BlockEnemy;
+        GameManager.OnGameOverEvent += BlockEnemy;
+    }
+
+    private void OnDisable()
+    {
+        GameManager.OnLevelCompleteEvent -= BlockEnemy;
+        GameManager.OnGameOverEvent -= BlockEnemy;
+    }
+
     // Update is called once per frame
     void Update()
     {
@@ -115,8 +130,9 @@ public class NpcController : MonoBehaviour
 
     public void ChangeCurrentStatus(NpcState new_state)
     {
-        // Re-entering the same state does nothing, so OnInitState runs only on a real change.
-        if(status != new_state)
+        // Re-entering the same state does nothing, so OnInitState runs only on a real change; the
+        // first state always takes effect.
+        if(status != new_state || currentStatus == null)
         {
             switch(new_state)
             {

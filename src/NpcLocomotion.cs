@@ -87,10 +87,8 @@ public class NpcLocomotion : NpcStatus {
         Random.Range(0f, defaultTimeOnSpot);
         float time = defaultTimeOnSpot;
 
-        // Reads the already advanced index, so the time used belongs to the next waypoint, not the
-        // one just reached.
-        if (followPath && waypoints[indexWaypoint].spotTime != 0) {
-            time = waypoints[indexWaypoint].spotTime;
+        if (followPath && currentWaypoint.GetComponent<PathWaypoint>().spotTime != 0) {
+            time = currentWaypoint.GetComponent<PathWaypoint>().spotTime;
         }
 
         return time;
