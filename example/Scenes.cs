@@ -24,7 +24,7 @@ public static class Scenes
     /// </summary>
     public static BMusicManager Music()
     {
-        GameObject go = Make("BgMusicManager", Vector3.zero);
+        GameObject go = Make("BgMusicManager");
         go.tag = "BgMusicManager";
         go.AddComponent<AudioSource>();
         BMusicManager music = go.AddComponent<BMusicManager>();
@@ -35,7 +35,7 @@ public static class Scenes
 
     static void MainMenu()
     {
-        MainMenuManager menu = Make("MainMenuManager", Vector3.zero).AddComponent<MainMenuManager>();
+        MainMenuManager menu = Make("MainMenuManager").AddComponent<MainMenuManager>();
         menu.fadePanel = Panel("FadePanel");
         menu.selectLevelPanel = Panel("SelectLevelPanel");
         menu.optionPanel = Panel("OptionPanel");
@@ -43,21 +43,21 @@ public static class Scenes
 
     static void Tutorial()
     {
-        GameManager game = Make("GameManager", Vector3.zero).AddComponent<GameManager>();
-        game.normalWorld = Make("NormalWorld", Vector3.zero);
-        game.happyWorld = Make("HappyWorld", Vector3.zero);
+        GameManager game = Make("GameManager").AddComponent<GameManager>();
+        game.normalWorld = Make("NormalWorld");
+        game.happyWorld = Make("HappyWorld");
         game.happyWorld.AddComponent<Volume>().profile = new VolumeProfile();
         game.happyWorld.GetComponent<Volume>().profile.Add<ColorAdjustments>();
         game.happyWorld.AddComponent<HappyScript>();
 
-        GuiManager gui = Make("GuiManager", Vector3.zero).AddComponent<GuiManager>();
+        GuiManager gui = Make("GuiManager").AddComponent<GuiManager>();
         gui.losePanel = Panel("LosePanel");
         gui.levelEndPanel = Panel("LevelEndPanel");
         gui.gameoverPanel = Panel("GameoverPanel");
         gui.pausaPanel = Panel("PausaPanel");
         gui.fadePanel = Panel("FadePanel");
 
-        GameObject player = Make("Player", Vector3.zero);
+        GameObject player = Make("Player");
         player.tag = "Player";
         player.AddComponent<Rigidbody>();
         player.AddComponent<Collider>();
@@ -72,34 +72,31 @@ public static class Scenes
         hook.runningAudio = Clip("running", 0.6f);
         player.AddComponent<PlayerAbility>();
 
-        Checkpoint checkpoint = Make("Checkpoint", new Vector3(10, 0, 0)).AddComponent<Checkpoint>();
-        checkpoint.anchor = Make("CheckpointAnchor", new Vector3(10, 1, 0)).transform;
-        checkpoint.anchor.SetParent(checkpoint.transform);
-        Make("Spikes", new Vector3(15, 0, 0)).AddComponent<Killer>();
-        Make("EndLevel", new Vector3(50, 0, 0)).AddComponent<EndLevel>();
+        Checkpoint checkpoint = Make("Checkpoint", 10).AddComponent<Checkpoint>();
+        checkpoint.anchor = Make("CheckpointAnchor", 10, 1, checkpoint.transform).transform;
+        Make("Spikes", 15).AddComponent<Killer>();
+        Make("EndLevel", 50).AddComponent<EndLevel>();
 
-        Transform path = Make("EnemyPath", Vector3.zero).transform;
-        Make("Waypoint1", new Vector3(20, 0, 0)).AddComponent<PathWaypoint>().spotTime = 1f;
-        Make("Waypoint2", new Vector3(26, 0, 0)).AddComponent<PathWaypoint>();
-        GameObject.Find("Waypoint1").transform.SetParent(path);
-        GameObject.Find("Waypoint2").transform.SetParent(path);
-        Enemy("Enemy", new Vector3(20, 0, 0), new NpcLocomotion { followPath = true, pathContainer = path, waypoints = new List<PathWaypoint>() },
+        Transform path = Make("EnemyPath").transform;
+        Make("Waypoint1", 20, 0, path).AddComponent<PathWaypoint>().spotTime = 1f;
+        Make("Waypoint2", 26, 0, path).AddComponent<PathWaypoint>();
+        Enemy("Enemy", 20, new NpcLocomotion { followPath = true, pathContainer = path, waypoints = new List<PathWaypoint>() },
             new NpcReact { chaseSight = 3f, chaseTargetList = new GameObject[0] });
-        Enemy("Wanderer", new Vector3(40, 0, 0), new NpcLocomotion { sight = 3f, waypoints = new List<PathWaypoint>() },
+        Enemy("Wanderer", 40, new NpcLocomotion { sight = 3f, waypoints = new List<PathWaypoint>() },
             new NpcReact { chase = false, chaseTargetList = new GameObject[0] });
     }
 
     static void EndGame()
     {
-        EndGameManager end = Make("EndGameManager", Vector3.zero).AddComponent<EndGameManager>();
+        EndGameManager end = Make("EndGameManager").AddComponent<EndGameManager>();
         end.fadePanel = Panel("FadePanel");
         end.resultSaveTheWorldPanel = Panel("SaveTheWorldPanel", 0f);
         end.resultBeHappyPanel = Panel("BeHappyPanel", 0f);
     }
 
-    static void Enemy(string name, Vector3 position, NpcLocomotion locomotion, NpcReact react)
+    static void Enemy(string name, float x, NpcLocomotion locomotion, NpcReact react)
     {
-        GameObject go = Make(name, position);
+        GameObject go = Make(name, x);
         go.AddComponent<Rigidbody>();
         go.AddComponent<Collider>();
         go.AddComponent<NavMeshAgent>().speed = 2f;
@@ -109,16 +106,17 @@ public static class Scenes
         npc.ReactStatus = react;
     }
 
-    static GameObject Make(string name, Vector3 position)
+    static GameObject Make(string name, float x = 0f, float y = 0f, Transform parent = null)
     {
         GameObject go = new GameObject(name);
-        go.transform.position = position;
+        go.transform.position = new Vector3(x, y, 0);
+        go.transform.SetParent(parent);
         return go;
     }
 
     static CanvasGroup Panel(string name, float alpha = 1f)
     {
-        CanvasGroup panel = Make(name, Vector3.zero).AddComponent<CanvasGroup>();
+        CanvasGroup panel = Make(name).AddComponent<CanvasGroup>();
         panel.alpha = alpha;
         panel.gameObject.SetActive(false);
         return panel;

@@ -39,7 +39,7 @@ namespace DG.Tweening
     class TweenRunner : MonoBehaviour
     {
         static TweenRunner _instance;
-        readonly List<Tween> _tweens = new List<Tween>();
+        readonly List<Tween> _tweens = new();
 
         internal static void Add(Tween tween)
         {

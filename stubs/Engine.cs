@@ -16,19 +16,16 @@ namespace UnityEngine
         public const float step = 0.02f;
         public static bool quit;
 
-        internal static readonly List<GameObject> objects = new List<GameObject>();
-        internal static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
-        internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
+        internal static readonly List<GameObject> objects = new();
+        internal static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new();
+        internal static readonly List<(string name, Action build)> scenes = new();
         internal static Scene active;
         internal static int? pending;
 
-        static readonly List<(MonoBehaviour owner, IEnumerator routine, float time)> _routines = new List<(MonoBehaviour, IEnumerator, float)>();
-        static readonly List<Object> _destroyQueue = new List<Object>();
-        static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly List<(MonoBehaviour owner, IEnumerator routine, float time)> _routines = new();
+        static readonly List<Object> _destroyQueue = new();
+        static readonly Dictionary<(Type, string), MethodInfo> _methods = new();
 
-        /// <summary>
-        /// Adds a scene to the build, after those already added; build makes its objects.
-        /// </summary>
         public static void AddScene(string name, Action build) { scenes.Add((name, build)); }
 
         /// <summary>
@@ -91,9 +88,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>
-        /// Destroyed objects go first, then a scene load replaces every object that is not kept.
-        /// </summary>
+        // Destroyed objects go first, then a scene load replaces every object that is not kept.
         static void EndOfFrame()
         {
             foreach (Object obj in _destroyQueue.ToArray()) {
@@ -124,9 +119,6 @@ namespace UnityEngine
             obj._destroyed = true;
         }
 
-        /// <summary>
-        /// Awake once, then OnEnable, as a component becomes active.
-        /// </summary>
         internal static void Wake(Component c)
         {
             if (!c._awake) {

@@ -40,11 +40,6 @@ namespace UnityEngine.AI
             transform.position = transform.position + move;
             velocity = move * (1f / Time.deltaTime);
         }
-
-        void OnDisable()
-        {
-            velocity = Vector3.zero;
-        }
     }
 
     public struct NavMeshHit

@@ -11,7 +11,7 @@ namespace UnityEngine.Rendering
 
     public class VolumeProfile
     {
-        readonly List<VolumeComponent> _components = new List<VolumeComponent>();
+        readonly List<VolumeComponent> _components = new();
 
         public T Add<T>() where T : VolumeComponent, new()
         {

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -22,18 +23,9 @@ namespace UnityEngine
             go._keep = true;
         }
 
-        /// <summary>
-        /// Components of type T on active objects, or on every object with includeInactive.
-        /// </summary>
         public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
         {
-            List<T> found = new List<T>();
-            foreach (GameObject go in Engine.objects) {
-                if (includeInactive || go.activeSelf) {
-                    found.AddRange(go.GetComponents<T>());
-                }
-            }
-            return found.ToArray();
+            return Engine.objects.Where(go => includeInactive || go.activeSelf).SelectMany(go => go.GetComponents<T>()).ToArray();
         }
 
         /// <summary>
@@ -54,7 +46,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        internal readonly List<Component> _components = new List<Component>();
+        internal readonly List<Component> _components = new();
         internal bool _keep;
         bool _active = true;
 
@@ -95,24 +87,11 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponent<T>() { return _components.Find(c => c is T && !c._destroyed) is T found ? found : default; }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (Component c in _components) {
-                if (c is T t && !c._destroyed) {
-                    found.Add(t);
-                }
-            }
-            return found.ToArray();
-        }
+        public T GetComponent<T>() { return GetComponents<T>().FirstOrDefault(); }
+        public T[] GetComponents<T>() { return _components.Where(c => !c._destroyed).OfType<T>().ToArray(); }
 
         public bool CompareTag(string tag) { return this.tag == tag; }
 
-        /// <summary>
-        /// Calls the named method, public or not, on every component that has one.
-        /// </summary>
         public void SendMessage(string methodName, object value = null)
         {
             bool received = false;
@@ -173,7 +152,7 @@ namespace UnityEngine
 
     public class Transform : Component
     {
-        readonly List<Transform> _children = new List<Transform>();
+        readonly List<Transform> _children = new();
 
         public Vector3 position;
         public Vector3 localScale = new Vector3(1, 1, 1);
@@ -233,9 +212,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>
-    /// Scaled time: the frame loop advances time by its step times timeScale.
-    /// </summary>
     public static class Time
     {
         public static float deltaTime { get; internal set; }
@@ -245,7 +221,7 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        internal static readonly Dictionary<string, int> _values = new Dictionary<string, int>();
+        internal static readonly Dictionary<string, int> _values = new();
 
         public static void SetInt(string key, int value) { _values[key] = value; }
         public static bool HasKey(string key) { return _values.ContainsKey(key); }
@@ -254,9 +230,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>
-        /// Ends the run: the frame loop stops and the start stops reading.
-        /// </summary>
         public static void Quit() { Engine.quit = true; }
     }
 
@@ -315,17 +288,14 @@ namespace UnityEngine
         public HeaderAttribute(string header) { }
     }
 
+    /// <summary>
+    /// Only the editor draws gizmos, so their colours and drawing do nothing here.
+    /// </summary>
     public struct Color
     {
-        public float r, g, b;
-        public static Color red { get { return new Color { r = 1 }; } }
-        public static Color yellow { get { return new Color { r = 1, g = 1 }; } }
-        public static Color green { get { return new Color { g = 1 }; } }
+        public static Color red, yellow, green;
     }
 
-    /// <summary>
-    /// Only the editor draws gizmos, so drawing does nothing here.
-    /// </summary>
     public static class Gizmos
     {
         public static Color color { get; set; }
