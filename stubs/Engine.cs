@@ -24,7 +24,6 @@ namespace UnityEngine
 
         static readonly List<(MonoBehaviour owner, IEnumerator routine, float time)> _routines = new();
         static readonly List<Object> _destroyQueue = new();
-        static readonly Dictionary<(Type, string), MethodInfo> _methods = new();
 
         public static void AddScene(string name, Action build) { scenes.Add((name, build)); }
 
@@ -80,8 +79,9 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.ToArray()) {
                 foreach (Component c in go._components.ToArray()) {
-                    if (c is Behaviour b && b.isActiveAndEnabled && !(start && b._started)) {
-                        b._started |= start;
+                    // Start runs once, before the first of the other messages.
+                    if (c is Behaviour b && b.isActiveAndEnabled && b._started != start) {
+                        b._started = true;
                         Send(b, message);
                     }
                 }
@@ -153,12 +153,10 @@ namespace UnityEngine
         /// </summary>
         internal static bool Send(Component target, string name, object value = null)
         {
-            if (!_methods.TryGetValue((target.GetType(), name), out MethodInfo method)) {
-                for (Type t = target.GetType(); method == null && t != null; t = t.BaseType) {
-                    method = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
-                        m => m.Name == name && m.GetParameters().Length <= 1);
-                }
-                _methods[(target.GetType(), name)] = method;
+            MethodInfo method = null;
+            for (Type t = target.GetType(); method == null && t != null; t = t.BaseType) {
+                method = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                    m => m.Name == name && m.GetParameters().Length <= 1);
             }
             if (method == null) {
                 return false;
