@@ -25,6 +25,7 @@ public class NpcController : MonoBehaviour
     public Collider _collider { get; set; }
     
     public NavMeshAgent _agent { get; set; }
+    public float stoppingDistance { get; set; }
     public NpcState status { get; set; }
 
     /// <summary>
@@ -39,6 +40,8 @@ public class NpcController : MonoBehaviour
         // The agent only plans paths; rotation is handled by flipping the scale.
         _agent.updateRotation = false;
         _agent.updateUpAxis = false;    
+        // The authored stopping distance, kept before a path clears it, for the chase.
+        stoppingDistance = _agent.stoppingDistance;
         idleStatus._controller = this;
         locomotionStatus._controller = this;
         locomotionStatus.InitPath();

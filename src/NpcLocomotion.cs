@@ -66,7 +66,7 @@ public class NpcLocomotion : NpcStatus {
     }
 
     protected Vector3 GetNextPointOnPath() {
-        // Paths need exact arrival, so the stopping distance is cleared for good.
+        // Paths need exact arrival, so the stopping distance is cleared; React restores it.
         _agent.stoppingDistance = 0f;       
         currentWaypoint = waypoints[indexWaypoint].point;
 

@@ -19,6 +19,7 @@ public class NpcReact : NpcStatus {
         _controller.BlockRigidbody();
          _agent = _controller._agent;
         _agent.enabled = true;
+        _agent.stoppingDistance = _controller.stoppingDistance;
         
     }
 
@@ -55,9 +56,8 @@ public class NpcReact : NpcStatus {
 
         Vector3 oxigen = GetTransformCurrentPosition();
         target = GetTarget();
-        // Distance is measured with this NPC's z set to zero, so depth is ignored on its side
-        // only.
-        if ((oxigen - target.position).magnitude < _agent.stoppingDistance) {
+        // Distance is measured on the x and y plane, so depth is ignored on both sides.
+        if (Vector2.Distance(oxigen, target.position) < _agent.stoppingDistance) {
             _agent.isStopped = true;
             return;
         }
@@ -93,10 +93,10 @@ public class NpcReact : NpcStatus {
         
         Vector3 oxigen = GetTransformCurrentPosition();
 
-        float dist = Mathf.Abs(Vector3.Distance(tg.position, oxigen));
+        float dist = Mathf.Abs(Vector2.Distance(tg.position, oxigen));
 
         foreach (GameObject target in chaseTargetList) {
-            float newDist = Mathf.Abs(Vector3.Distance(target.transform.position, oxigen));
+            float newDist = Mathf.Abs(Vector2.Distance(target.transform.position, oxigen));
             if ( newDist < dist) {
                 dist = newDist;
                 tg = target.transform;

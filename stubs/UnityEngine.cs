@@ -171,6 +171,9 @@ namespace UnityEngine
     public struct Vector2
     {
         public float x, y;
+
+        public static implicit operator Vector2(Vector3 v) { return new Vector2 { x = v.x, y = v.y }; }
+        public static float Distance(Vector2 a, Vector2 b) { return Vector3.Distance(new Vector3(a.x, a.y, 0), new Vector3(b.x, b.y, 0)); }
     }
 
     public struct Vector3

@@ -221,11 +221,23 @@ public class EnemyTests : World
         Load("0_Tutorial");
         Get<NpcController>("Wanderer").startingStatus = NpcState.Idle;
         Get<NpcController>("Enemy").startingStatus = NpcState.Idle;
-        new GameObject("Decoy") { tag = "Player" }.transform.position = new Vector3(18.5f, 0, 0);
+        new GameObject("Decoy") { tag = "Player" }.transform.position = new Vector3(18.5f, 0, 5);
+        GameObject.Find("Enemy").transform.position = new Vector3(20, 0, 5);
         Move(22, 0);
         Run(0.3f);
         Assert.False(Get<NavMeshAgent>("Wanderer").enabled);
         Assert.True(State("Enemy") == NpcState.React && X("Enemy") < 20f);
+    }
+
+    [Fact]
+    public void ChaseAfterPatrolStopsAtTheAuthoredStoppingDistanceAtAnyDepth()
+    {
+        Load("0_Tutorial");
+        Get<NavMeshAgent>("Enemy").stoppingDistance = 1f;
+        GameObject.Find("Enemy").transform.position = new Vector3(20, 0, 5);
+        Player.transform.position = new Vector3(22, 0, 5);
+        Run(2f);
+        Assert.True(State("Enemy") == NpcState.React && X("Enemy") is > 20.5f and < 21.1f);
     }
 }
 
