@@ -16,9 +16,9 @@ public class BMusicManager : MonoBehaviour
     public void PlayMusic(){
 
         _audioSource.Stop();
-         var _isHappyWorld = PlayerPrefs.HasKey("HappyWorld");
+         var isHappyWorld = PlayerPrefs.HasKey("HappyWorld");
           // Happy world always plays the single happy clip, but the index still advances below.
-          _audioSource.clip = _isHappyWorld ? happybgMusics: bgMusics[currentIndex];
+          _audioSource.clip = isHappyWorld ? happybgMusics: bgMusics[currentIndex];
          _audioSource.Play();
          currentIndex++;
          if (currentIndex >= bgMusics.Length)

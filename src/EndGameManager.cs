@@ -40,9 +40,9 @@ public class EndGameManager : MonoBehaviour
         PlayerPrefs.SetInt("HappyWorld", 1);
         // The music object survives scene loads, so it is found by tag; without it no track
         // switches, and the scene still loads.
-        GameObject ob= GameObject.FindGameObjectWithTag("BgMusicManager");
-        if(ob){
-           ob.GetComponent<BMusicManager>().PlayMusic();
+        GameObject musicObject= GameObject.FindGameObjectWithTag("BgMusicManager");
+        if(musicObject){
+           musicObject.GetComponent<BMusicManager>().PlayMusic();
         }
         
         fadePanel.alpha=0f;

@@ -37,12 +37,12 @@ public class GameManager : MonoBehaviour
          // Records the current scene name as a visited key whenever it starts.
          PlayerPrefs.SetInt(SceneManager.GetActiveScene().name,1);
         // Only the presence of the key matters, not its value.
-        var _isHappyWorld = PlayerPrefs.HasKey("HappyWorld");
+        var isHappyWorld = PlayerPrefs.HasKey("HappyWorld");
          if(normalWorld!=null){
-            normalWorld.SetActive(!_isHappyWorld);
+            normalWorld.SetActive(!isHappyWorld);
          }
          if(happyWorld!=null){
-            happyWorld.SetActive(_isHappyWorld);
+            happyWorld.SetActive(isHappyWorld);
          }
     }
 

@@ -54,10 +54,10 @@ public class NpcReact : NpcStatus {
             return;
         }
 
-        Vector3 oxigen = GetTransformCurrentPosition();
+        Vector3 origin = GetTransformCurrentPosition();
         target = GetTarget();
         // Distance is measured on the x and y plane, so depth is ignored on both sides.
-        if (Vector2.Distance(oxigen, target.position) < _agent.stoppingDistance) {
+        if (Vector2.Distance(origin, target.position) < _agent.stoppingDistance) {
             _agent.isStopped = true;
             return;
         }
@@ -91,12 +91,12 @@ public class NpcReact : NpcStatus {
      public Transform GetTarget() {
         Transform tg = chaseTargetList[0].transform;
         
-        Vector3 oxigen = GetTransformCurrentPosition();
+        Vector3 origin = GetTransformCurrentPosition();
 
-        float dist = Mathf.Abs(Vector2.Distance(tg.position, oxigen));
+        float dist = Mathf.Abs(Vector2.Distance(tg.position, origin));
 
         foreach (GameObject target in chaseTargetList) {
-            float newDist = Mathf.Abs(Vector2.Distance(target.transform.position, oxigen));
+            float newDist = Mathf.Abs(Vector2.Distance(target.transform.position, origin));
             if ( newDist < dist) {
                 dist = newDist;
                 tg = target.transform;
