@@ -24,7 +24,7 @@ private void Awake(){
         
         fadePanel.gameObject.SetActive(true);
         // Fade in on entry, then hide the panel so it stops blocking input.
-        fadePanel.DOFade(0f,0.6f).OnComplete(() =>
+        fadePanel.DOFade(0f,smoothTime).OnComplete(() =>
         {
             fadePanel.gameObject.SetActive(false);
         });
