@@ -6,7 +6,6 @@ public class HappyScript : MonoBehaviour
 {
     Volume _volume;
     ColorAdjustments _colorAdjustments;
-    ColorAdjustments newC;
     void Start()
     {
         _volume = GetComponent<Volume>();
